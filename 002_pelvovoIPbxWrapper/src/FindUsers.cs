@@ -1,0 +1,328 @@
+namespace pelvovo.IPbxWrapper
+{
+  using System;
+  using System.Collections;
+  using System.Diagnostics;
+  using System.Security;
+  using System.Xml;
+  using pelvovo.IPbx.pbx;
+
+  /// <summary>
+  /// Runs on a worker thread and talks to the service synchronously. All results go through wrap's
+  /// Invoke-based dispatch.
+  /// </summary>
+  class FindUsers
+  {
+    wrap wrap = null;
+    string url = null;
+    string account = null;
+    string password = null;
+    string cn = null;
+    string h323 = null;
+    string e164 = null;
+    int count = 0;
+    object context = null;
+
+    internal FindUsers(object context, wrap wrap, string url, string account, string password, string cn, string h323, string e164, int count) 
+    {
+      this.wrap = wrap;
+      this.url = url;
+      this.account = account;
+      this.password = password;
+      this.cn = cn;
+      this.h323 = h323;
+      this.e164 = e164;
+      this.count = count;
+      this.context = context;
+    }
+
+    /// <summary>
+    /// get location info from result
+    /// </summary>
+    /// <param name="ui">the user info</param>
+    /// <returns>the location</returns>
+    private string Location(UserInfo ui)
+    {
+      if (ui != null)
+      {
+        if (ui.info != null)
+        {
+          // The first entry of type "loc" wins.
+          foreach (Info info in ui.info)
+          {
+            if (info.type != null && info.type.Equals("loc"))
+            {
+              return info.vals;
+            }
+          }
+        }
+      }
+      return null;
+    }
+
+    /// <summary>
+    /// - take wrap proc (session) url
+    /// - do FindUser() webservice
+    /// - start new thread to gather detailed user info from the did locations if any
+    /// </summary>
+    internal void Find()
+    {
+      Console.WriteLine("FindUsers");
+
+      // 1. find session og proc to which we send our request (master (exchange proc) or local)
+      wrap proxy = wrap.get_master_proxy();
+      if (proxy == null)
+      {
+        proxy = wrap;
+      }
+
+      Console.WriteLine("proxy.FindUser('{0}','{1}','{2}',{3})", cn, h323, e164, count);
+      // 2. sent yser info request to proc session (master or me..)
+      UserInfo[] r = null;
+      try
+      {
+        r = proxy.FindUser(cn, h323, e164, count);
+      }
+      catch (Exception e)
+      {
+        Console.WriteLine("Exception FindUsers::Find:" + e.Message.ToString());
+      }
+      Console.WriteLine("   proxy.FindUser() returned {0} entries", r != null ? r.Length : 0);
+
+      // 3. for all found users get their their did server, do userinfo query on them
+      if (r == null || r.Length <= 0) return;
+      // Caches location-to-url lookups for this one search, so each location is asked about only
+      // once. A failed lookup leaves no entry and is retried for the next user.
+      Hashtable loc = new Hashtable();
+      foreach (UserInfo ui in r)
+      {
+        wrap server = proxy; // local session at request proc..
+
+        string location = Location(ui);
+        if (location != null)
+        {
+          string url_server = null;
+
+          try 
+          {
+            if (loc.ContainsKey(location))
+            {
+              url_server = (string)loc[location];
+              Console.WriteLine("Cached Location for {0} is {1}", location, url_server);
+            }
+            else
+            {
+              // get location -> page/url for location (talk to master)
+              url_server = server.LocationUrl(location);
+              loc.Add(location,url_server);
+              Console.WriteLine("New Location for {0} is {1}", location, url_server);
+            }
+          }
+          catch (Exception e)
+          {
+            Console.WriteLine("Exception FindUsers::Find:" + e.Message.ToString());
+          }
+          // When the url cannot be resolved, the user is skipped and no callback is made.
+          server = null;
+
+          // get/create proxy for page (talk to final final did end point)
+          if (url_server != null && url_server.Length > 0)
+          {
+            server = wrap.get_or_add_location_proxy(url_server, account, password);
+          }
+
+          // got proxy - ask for users
+          if (server != null)
+          { // find me - ask my did end point... asking about user info 
+            UserInfo[] r2 = null;
+
+            try 
+            {
+              Console.WriteLine("proxy.FindUser cn={0}", ui.cn);
+              r2 = server.FindUser(ui.cn, null, null, 1); 
+            } 
+            catch (Exception e) 
+            {
+              ui.state = -1;
+              // A failed lookup still reports the user, with state -1 and no diversions.
+              wrap.AsyncFindUserResult(context, ui, null); // call back with empty (offline) user
+              Console.WriteLine("Exception FindUsers::Find:" + e.Message.ToString());
+            }
+
+            // Only the first result is used, because the request asked for exactly one user.
+            if (r2 != null && r2[0] != null)
+            {
+              // if successfull we compare the result - this is important for e164 (only returned in result..)
+              if (ui.cn.Equals(r2[0].cn) && ui.info != null)
+              { // save info from master location
+                r2[0].info = ui.info;
+              }
+              // admin interface of did server..
+              IDiversion[] divs = admin_inspect(server, ui.cn);
+              // call back (with combined user info from master, which control is used and from did end server) 
+              wrap.AsyncFindUserResult(context, r2[0], divs);
+            }
+          }
+        }
+        else
+        {
+          // find local diversion info..
+          IDiversion[] divs = admin_inspect(server, ui.cn);
+          wrap.AsyncFindUserResult(context, ui, divs);
+        }
+      }
+      loc.Clear();
+    }
+
+    public IDiversion[] admin_inspect(wrap proxy, string name)
+    {
+      try 
+      {
+        // Fixed room for 20 entries; a 21st cd element throws IndexOutOfRange, which is logged and
+        // rethrown. Unused slots stay null, so callers must skip them.
+        Diversion[] divs = new Diversion[20];
+        int n =0;
+
+        if (name == null || name.Length == 0) return null;
+
+        // The name is escaped so that quotes or angle brackets cannot break the XML request.
+        string admin_request = "<show><user cn=\"" + SecurityElement.Escape(name) + "\"></user></show>";
+        string admin_respond = proxy.Admin(admin_request);
+        Console.WriteLine(admin_respond);
+        if (admin_respond == null) return null;
+
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(admin_respond);
+
+        XmlNodeList n1 = doc.ChildNodes; // #root
+
+        // #root
+        foreach (XmlNode n1n in n1)
+        {
+          if (n1n.NodeType == XmlNodeType.Element && n1n.Name.Equals("show"))
+          {
+            XmlNodeList n3 = n1n.ChildNodes; // user
+
+            foreach (XmlNode n3n in n3)
+            {
+              XmlNodeList n4 = n3n.ChildNodes; // cd
+
+              foreach (XmlNode n4n in n4)
+              {
+                if (n4n.Name.Equals("cd"))
+                {
+                  Diversion div = new Diversion();
+                  divs[n++] = div;
+                  div.xml = n4n.OuterXml;
+
+                  foreach (XmlAttribute attr in n4n.Attributes)
+                  {
+                    if (attr.Name.Equals("type"))
+                    {
+                      // Diversion
+                      if (attr.Value.Equals("cfu"))
+                      {
+                        div.type = IDiversionType.CFU;
+                      }
+                      else if (attr.Value.Equals("cfb"))
+                      {
+                        div.type = IDiversionType.CFB;
+                      }
+                      else if (attr.Value.Equals("cfnr"))
+                      {
+                        div.type = IDiversionType.CFNR;
+                      }
+                    }
+
+                    // Runs once for each attribute of the cd element, so the ep children are read
+                    // again each time; this is harmless because the same values are written.
+                    foreach (XmlNode n5 in n4n.ChildNodes) // ep
+                    {
+                      if (n5.Name.Equals("ep"))
+                      {
+                        foreach (XmlAttribute attr2 in n5.Attributes)
+                        {
+                          if (attr2.Name.Equals("e164"))
+                          {
+                            div.dest_e164 = attr2.Value;
+                          }
+                          else if (attr2.Name.Equals("h323"))
+                          {
+                            div.dest_h323 = attr2.Value;
+                          }
+                        }
+
+                        // Any sibling after an ep turns a CFU into a CCFU. With ep, ep this gives
+                        // CCFU; with a single ep it stays CFU.
+                        if (n5.NextSibling != null)
+                        { // test if we have secondary number - then it is a ccfu .. 
+                          IDiversionType z = div.type;
+                          if (z == IDiversionType.CFU)
+                          {
+                            div.type = IDiversionType.CCFU;
+                          }
+                        }
+                      }
+                    }
+                  }
+                }
+              }
+            }
+          }
+        }
+        if (n == 0) return null;
+
+        return divs;
+      }
+      catch (Exception e)
+      { 
+        if (proxy != null) proxy.WriteEventLog("admin_inspect: exception=" + e.Message.ToString(), EventLogEntryType.Error);
+        throw e;
+      }
+    }
+
+    /// <summary>
+    /// Asks the local session for "_MASTER_", resolves its location url and makes that the master
+    /// proxy. A failure is only written to the console, and no update reaches the UI.
+    /// </summary>
+    internal void FindMaster()
+    {
+      Console.WriteLine("FindMaster");
+
+      // 1. find session og proc to which we send our request (master (exchange proc) or local)
+      wrap proxy = wrap;
+
+      // 2. sent yser info request to proc session (master or me..)
+      UserInfo[] r = null;
+      try
+      {
+        r = proxy.FindUser(cn, h323, e164, count);
+      }
+      catch (Exception e)
+      {
+        Console.WriteLine("Exception FindUsers::FindMaster:" + e.Message.ToString());
+      }
+      if (r == null || r.Length <= 0) return;
+
+      // 3. lookup location from master
+      UserInfo ui = r[0];
+      string location = Location(ui);
+      if (location != null)
+      {
+        string url_master = null;
+
+        try 
+        {
+          // get location -> page/url for location (talk to master)
+          url_master = proxy.LocationUrl(location);
+          wrap.set_master_proxy(url_master);
+          wrap.AsyncUpdateInfoResult("_MASTER_", url_master);
+        }
+        catch (Exception e)
+        {
+          Console.WriteLine("Exception FindUsers::FindMaster:" + e.Message.ToString());
+        }
+      }
+    }
+  }
+}
