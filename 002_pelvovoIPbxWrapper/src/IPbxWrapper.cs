@@ -186,7 +186,9 @@ namespace pelvovo.IPbxWrapper
     CONNECT = 5,
     DISC_IN = 6,
     DISC_OUT = 7,
-    PARKED = 8
+    PARKED = 8,
+    iCS_CALLSTATE = 15, // mask of the state above
+    iCF_INCOMING = 128  // flag: an incoming call
   }
 
   /// <summary>

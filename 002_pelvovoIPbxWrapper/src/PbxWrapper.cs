@@ -632,7 +632,7 @@ namespace pelvovo.IPbxWrapper
 			catch (Exception e)
 			{
 				if (wrp!=null)
-					wrp.WriteEventLog("wrap_divdelete: exception="+e.Message.ToString(),EventLogEntryType.Error);
+					wrp.WriteEventLog("wrap_divadd: exception="+e.Message.ToString(),EventLogEntryType.Error);
 				throw e;
 			}
 		}
@@ -666,7 +666,7 @@ namespace pelvovo.IPbxWrapper
 			catch (Exception e)
 			{
 				if (wrp!=null)
-					wrp.WriteEventLog("wrap_divadd: exception="+e.Message.ToString(),EventLogEntryType.Error);
+					wrp.WriteEventLog("wrap_divdelete: exception="+e.Message.ToString(),EventLogEntryType.Error);
 				throw e;
 			}
 		}

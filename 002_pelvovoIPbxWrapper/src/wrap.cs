@@ -485,8 +485,8 @@ namespace pelvovo.IPbxWrapper
           wr.Clear();
           return;            
         }
-        location_proxies.Add(url, wr);
-        // Set only after the Add succeeds, so get_master_proxy never returns a url without an
+        location_proxies[url] = wr;
+        // Set only after the entry is stored, so get_master_proxy never returns a url without an
         // entry.
         url_master = url;
       }
