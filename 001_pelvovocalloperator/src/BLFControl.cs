@@ -9,9 +9,6 @@ using System.Collections;
 using pelvovo.IPbxWrapper;
 
 namespace pelvovo.calloperator {
-    public delegate void TCBBlfDoubleClick();
-    public delegate void TCBBlfDragDrop(object code, String user_guid);
-    public delegate void TCBBlfContext(String function, String user_name);
 
     public class BLFControl : UserControl {
 
@@ -645,7 +642,7 @@ namespace pelvovo.calloperator {
                     this.Remove(this.data.get_user_by_guid((String)item.Tag));
                 }
             }
-            System.Collections.ICollection collection = data.user_collection;
+            System.Collections.ICollection collection = data.get_user_collection();
             foreach(DictionaryEntry d in collection) {
                 IUser user = (IUser)d.Value;
                 if(conformsPattern(user)) {

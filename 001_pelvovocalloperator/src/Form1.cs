@@ -475,7 +475,7 @@ namespace pelvovo.calloperator
 
 				if (!this.AB_initialized) {
 					StringBuilder msg = new StringBuilder(100);
-					string profile = (string)data.config_get_value_as("ABMAPI_Profile", typeof(string));
+					string profile = (string)data.config_get_value_as("abmapi_profile", typeof(string));
 
 					if (AB_Mapi.Initialize(profile, msg) == false) {
 						throw new Exception ("ABAccess.Initialize failed!");
@@ -505,7 +505,7 @@ namespace pelvovo.calloperator
 					str_number = TranslateNumber(str_number);
 				}
 
-				panel1.Text = "name=" + str_name.ToString() + " number=" + str_number.ToString();
+				panel1.Text = "name=" + str_name.ToString() + " number=" + str_number;
 
 				if (null == str_number || str_number.Length == 0) {
 					return false;
@@ -673,7 +673,7 @@ namespace pelvovo.calloperator
 			if (!m_activated) {
 				// An inbound call raises the window only while alerting, an outbound one always,
 				// and each call only once. Nothing happens while the form is already active.
-				if ((false == call.outbound && (call.state & (int)ICallState.iCS_CALLSTATE) == (int)ICallState.iCS_ALERTING) ||
+				if ((false == call.outbound && (call.state & (int)ICallState.iCS_CALLSTATE) == (int)ICallState.ALERT) ||
 					(true == call.outbound)) {
 					// activate once per call
 					if (null == call.application_context_get_as("caused_to_front", typeof(bool))) {
@@ -922,7 +922,7 @@ namespace pelvovo.calloperator
 					// access key handling over tabpages, 071004
 					case 'n':
 						textBoxOutNumber.Focus();
-						textBoxOutNumber.Text = null;
+						textBoxOutNumber.Text = "";
 						this.search_clear();
 						return true;
 					case 'p':
@@ -1296,7 +1296,7 @@ namespace pelvovo.calloperator
 					ICallState state = (ICallState) (act_call.state & (int)ICallState.iCS_CALLSTATE);
 					// Only incoming calls that are still alerting count as acceptable. An alerting
 					// outbound call is skipped.
-					if (ICallState.iCS_ALERTING == state &&
+					if (ICallState.ALERT == state &&
 						(int) ICallState.iCF_INCOMING == ((int) ICallState.iCF_INCOMING & act_call.state)) {
 						return selected;
 					}
@@ -1588,7 +1588,7 @@ namespace pelvovo.calloperator
 			// A missed call marks the journal tab unless it is the visible tab. Selecting the tab
 			// clears the mark.
 			if (
-				IJournalType.IJT_ENTRY_MISSED == entry.type && 
+				IJournalType.MISSED == entry.type && 
 				!tabControlMain.SelectedTab.Tag.Equals("TagTabJournal")
 				) {
 				Journal.ImageIndex = 13;
@@ -3153,6 +3153,8 @@ namespace pelvovo.calloperator
 			}
 
 			set_culture(culture);
+			// Without a UI synchronization context, Mono's HttpWebRequest does not wait on the blocked UI thread
+			WindowsFormsSynchronizationContext.AutoInstall = false;
 			MyMessageFilter mms = new MyMessageFilter();
 
 			// this has to be done before the initialization of any
@@ -3299,7 +3301,7 @@ namespace pelvovo.calloperator
 						break;
 					}
 
-					if (div.type == IDiversionType.IDT_CFU) {
+					if (div.type == IDiversionType.CFU) {
 						if (null != div.dest_e164) {
 							display += String.Format("CFU: {0}\n", div.dest_e164);
 						} else if (null != div.dest_h323) {
@@ -3331,7 +3333,7 @@ namespace pelvovo.calloperator
 			}
 
 			this.search_list_clear();
-			textBoxOutNumber.Text = null;
+			textBoxOutNumber.Text = "";
 
 			i_context_find_user = 0;
 		}

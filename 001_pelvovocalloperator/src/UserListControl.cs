@@ -169,7 +169,7 @@ namespace pelvovo.calloperator {
 
             // Entries are read as DictionaryEntry values holding IUser, so the collection must be
             // dictionary-like.
-            ICollection c = data.user_collection;
+            ICollection c = data.get_user_collection();
 
             IEnumerator ie = c.GetEnumerator();
 
