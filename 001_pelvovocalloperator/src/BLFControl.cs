@@ -638,7 +638,7 @@ namespace pelvovo.calloperator {
         /// </summary>
         private void ApplyPattern() {
             foreach(ListView lv in arr_lists) {
-                foreach(ListViewItem item in lv.Items) {
+                foreach(ListViewItem item in new ArrayList(lv.Items)) {
                     this.Remove(this.data.get_user_by_guid((String)item.Tag));
                 }
             }

@@ -13,12 +13,8 @@ namespace pelvovo.calloperator {
 		/// <summary>
 		/// The MOD_* flags of RegisterHotKey.
 		/// </summary>
-		[Flags]
 		internal enum KeyModifier : uint {
-			KEYMOD_ALT = 0x0001,
 			KEYMOD_CONTROL = 0x0002,
-			KEYMOD_SHIFT = 0x0004,
-			KEYMOD_WIN = 0x0008,
 		}
 
 		private const int WM_HOTKEY = 0x0312;

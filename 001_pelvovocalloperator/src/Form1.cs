@@ -442,6 +442,7 @@ namespace pelvovo.calloperator
 			if (this.fcs.registered.font.Size != this.blfControl1.Font.Size) {
 				this.blfControl1.ModeChanged_Font(this.fcs.registered.font);
 			}
+			this.blfControl1.ModeChanged_Flicker();
 			
 			value = (string) data.config_get_value_as("onestep_pickup", typeof(string));
 			if (null != value && value.Equals("true")) {
