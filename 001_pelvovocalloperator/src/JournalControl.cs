@@ -125,7 +125,7 @@ namespace pelvovo.calloperator {
 			ListViewItem item = new ListViewItem(new string[] {
 				entry.act_in.ToString(),
 				direction,
-				ActiveCallsControl.NoNull(number)});
+				CallsControl.NoNull(number)});
 			item.Tag = entry;
 			entry.app_context = item;
 			listView1.Items.Insert(0, item);
