@@ -9,7 +9,7 @@ namespace pelvovo.calloperator
 	/// Shows the diversions of one user, adds a diversion (type and destination) and deletes the
 	/// selected one. The list is queried again after each change.
 	/// </summary>
-	public class FormDivEdit : System.Windows.Forms.Form
+	public class FormDivEdit : PrivDialog
 	{
 		private System.Windows.Forms.ListView listView1;
 		private System.Windows.Forms.ColumnHeader columnType;
@@ -206,23 +206,6 @@ namespace pelvovo.calloperator
 			catch (Exception ex) {
 				this.labelMessage.Text = ex.Message;
 			}
-		}
-
-		/// <summary>
-		/// Key-up handler while the dialog is shown: Enter closes with OK, Esc cancels.
-		/// </summary>
-		public bool wm_keyup(Message m)
-		{
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
-				case Keys.Enter:
-					this.DialogResult = System.Windows.Forms.DialogResult.OK;
-					return true;
-
-				case Keys.Escape:
-					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-					return true;
-			}
-			return false;
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace pelvovo.calloperator
 	/// color_STATE_back/fore ("#RRGGBB", "" for the default) and the dialling location dl_cc,
 	/// dl_ac, dl_ntp, dl_itp, dl_col. Apply and OK set the values and call CBApplyHandler.
 	/// </summary>
-	public class Form_Options : System.Windows.Forms.Form
+	public class Form_Options : PrivDialog
 	{
 		/// <summary>
 		/// Called after Apply or OK has set the values, so the main window takes them at once.
@@ -232,7 +232,7 @@ namespace pelvovo.calloperator
 			return true;
 		}
 
-		private void Confirm()
+		protected override void Confirm()
 		{
 			if (this.ApplyValues()) {
 				this.DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -268,23 +268,6 @@ namespace pelvovo.calloperator
 				box.Text = String.Format("#{0:X2}{1:X2}{2:X2}", dlg.Color.R, dlg.Color.G, dlg.Color.B);
 			}
 			dlg.Dispose();
-		}
-
-		/// <summary>
-		/// Key-up handler while the dialog is shown: Enter confirms, Esc cancels.
-		/// </summary>
-		public bool wm_keyup(Message m)
-		{
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
-				case Keys.Enter:
-					this.Confirm();
-					return true;
-
-				case Keys.Escape:
-					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-					return true;
-			}
-			return false;
 		}
 
 		private System.Windows.Forms.Label NewLabel(string text, int x, int y, int width)

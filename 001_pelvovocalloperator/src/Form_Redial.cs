@@ -9,7 +9,7 @@ namespace pelvovo.calloperator
 	/// Lists the redial entries to pick one. Double-click or Enter picks the selected entry and
 	/// closes with OK; its number is then in e164.
 	/// </summary>
-	public class Form_Redial : System.Windows.Forms.Form
+	public class Form_Redial : PrivDialog
 	{
 		private System.Windows.Forms.ListView listView1;
 		private System.Windows.Forms.ColumnHeader columnNumber;
@@ -149,23 +149,11 @@ namespace pelvovo.calloperator
 			this.Pick();
 		}
 
-		/// <summary>
-		/// Key-up handler while the dialog is shown: Enter picks, Esc cancels.
-		/// </summary>
-		public bool wm_keyup(Message m)
+		protected override void Confirm()
 		{
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
-				case Keys.Enter:
-					if (this.p_pick) {
-						this.Pick();
-					}
-					return true;
-
-				case Keys.Escape:
-					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-					return true;
+			if (this.p_pick) {
+				this.Pick();
 			}
-			return false;
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace pelvovo.calloperator
 	/// Lists the PBX users to pick one. Double-click or Enter picks the selected user and closes
 	/// with OK; the chosen user is then in user.
 	/// </summary>
-	public class Form_UserList : System.Windows.Forms.Form
+	public class Form_UserList : PrivDialog
 	{
 		public UserListControl userListControl1;
 		private System.Windows.Forms.Button buttonOk;
@@ -137,21 +137,9 @@ namespace pelvovo.calloperator
 			this.Pick();
 		}
 
-		/// <summary>
-		/// Key-up handler while the dialog is shown: Enter picks, Esc cancels.
-		/// </summary>
-		public bool wm_keyup(Message m)
+		protected override void Confirm()
 		{
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
-				case Keys.Enter:
-					this.Pick();
-					return true;
-
-				case Keys.Escape:
-					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-					return true;
-			}
-			return false;
+			this.Pick();
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace pelvovo.calloperator
 	/// On OK the values are set in the config; the caller encrypts the password, writes the
 	/// config and reconnects.
 	/// </summary>
-	public class config : System.Windows.Forms.Form
+	public class config : PrivDialog
 	{
 		private System.Windows.Forms.Label labelUrl;
 		private System.Windows.Forms.TextBox textBoxUrl;
@@ -173,7 +173,7 @@ namespace pelvovo.calloperator
 		/// Sets the values and closes with OK. url, account and user are required; with one of
 		/// them empty the dialog stays open and says so.
 		/// </summary>
-		private void Confirm()
+		protected override void Confirm()
 		{
 			if (0 == this.textBoxUrl.Text.Trim().Length
 				|| 0 == this.textBoxAccount.Text.Trim().Length
@@ -196,23 +196,6 @@ namespace pelvovo.calloperator
 		private void buttonOk_Click(object sender, System.EventArgs e)
 		{
 			this.Confirm();
-		}
-
-		/// <summary>
-		/// Key-up handler while the dialog is shown: Enter confirms, Esc cancels.
-		/// </summary>
-		public bool wm_keyup(Message m)
-		{
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
-				case Keys.Enter:
-					this.Confirm();
-					return true;
-
-				case Keys.Escape:
-					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-					return true;
-			}
-			return false;
 		}
 	}
 }
