@@ -121,6 +121,20 @@ namespace pelvovo.calloperator {
 			return null == s ? "" : s;
 		}
 
+		/*-----------------------------------------------------------------------------------*/
+		/// The calls of the conference show its new size
+		///
+		/*-----------------------------------------------------------------------------------*/
+		private void UpdateConf(ICall call) {
+			if (null == call.confId) return;
+			foreach (ListViewItem item in listView1.Items) {
+				ICall other = (ICall)item.Tag;
+				if (call.confId.Equals(other.confId)) {
+					this.SetItem(item, other);
+				}
+			}
+		}
+
 		private ListViewItem FindItem(ICall call) {
 			foreach (ListViewItem item in listView1.Items) {
 				if (((ICall)item.Tag).handle == call.handle) {
@@ -144,6 +158,7 @@ namespace pelvovo.calloperator {
 			item.Tag = call;
 			this.SetItem(item, call);
 			listView1.Items.Add(item);
+			this.UpdateConf(call);
 			this.ButtonStatus();
 		}
 
@@ -172,6 +187,7 @@ namespace pelvovo.calloperator {
 			if (null == item) return;
 
 			listView1.Items.Remove(item);
+			this.UpdateConf(call);
 
 			if (IJournalType.NONE == call.journal_type && !call.outbound) {
 				call.journal_type = IJournalType.MISSED;

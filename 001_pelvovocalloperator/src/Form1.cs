@@ -1720,9 +1720,6 @@ namespace pelvovo.calloperator
 
 			if (toolBarButtonInCallsAccept.Enabled != accept) {
 				toolBarButtonInCallsAccept.Enabled = accept;
-				// Both accept buttons are switched together, but only when the waiting-call state
-				// changes.
-				toolBarButtonActiveAccept.Enabled = accept;
 			}
 		}
 

@@ -576,6 +576,10 @@ namespace pelvovo.IPbxWrapper
 			Call call = (Call) hash_calls[call_handle];
 			if (null == call) return;
 
+			// Leg-2 numbers are always copied to the calls left in the conference, since
+			// update_leg2 is always true here. Done first, so the form sees the new size.
+			parent.list_confs.Remove(call, true);
+
 			if (null != parent.form)
 			{
 				parent.form.FormRemoveCall(call);
@@ -584,10 +588,6 @@ namespace pelvovo.IPbxWrapper
 			hash_calls.Remove(call_handle);
 			list_calls.remove(call);
 			this.Count--;
-
-			// Leg-2 numbers are always copied to the calls left in the conference, since
-			// update_leg2 is always true here.
-			parent.list_confs.Remove(call, true);
 		}
     }
 }
