@@ -196,6 +196,12 @@ namespace pelvovo.Tests
 
 				this.pbx.Get("hangup?number=555");
 				Ui.WaitFor(() => s.Data.conf_count_calls("C1") == 1, "one left");
+
+				// after a reconnect the same conference id starts afresh
+				op = s.Connect();
+				this.pbx.Get("call?from=557&to=Operator&conf=C1");
+				s.WaitCall(op, c => c.e164 == "557", "conference call after reconnect");
+				Assert.Equal(1, s.Data.conf_count_calls("C1"));
 			}
 		}
 

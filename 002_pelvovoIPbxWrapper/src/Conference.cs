@@ -98,8 +98,7 @@ namespace pelvovo.IPbxWrapper
 		}
 
 		/// <summary>
-		/// Clears every conference but keeps them in confs, so their calls tables become null; a
-		/// later Add or Remove on those ids would then throw.
+		/// Clears every conference and forgets them, so an id that comes again starts afresh.
 		/// </summary>
 		internal void Clear()
 		{
@@ -110,6 +109,7 @@ namespace pelvovo.IPbxWrapper
 				Conference conf = (Conference) de.Value;
 				conf.Clear();
 			}
+			confs.Clear();
 		}
 
 		/// <summary>
