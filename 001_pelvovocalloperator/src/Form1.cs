@@ -3151,7 +3151,8 @@ namespace pelvovo.calloperator
 			}
 
 			set_culture(culture);
-			// Without a UI synchronization context, Mono's HttpWebRequest does not wait on the blocked UI thread
+			// No UI synchronization context: under Mono, HttpWebRequest would post its completion to
+			// the UI thread that waits for it (the box name in init)
 			WindowsFormsSynchronizationContext.AutoInstall = false;
 			MyMessageFilter mms = new MyMessageFilter();
 
