@@ -25,9 +25,9 @@ namespace pelvovo.Tests
 		readonly Process process;
 		readonly string dataFile;
 
-		public StubPbx(string extraLines = "")
+		public StubPbx(string extraLines = "", int port = 0)
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			TcpListener l = new TcpListener(IPAddress.Loopback, port);
 			l.Start();
 			this.Port = ((IPEndPoint)l.LocalEndpoint).Port;
 			l.Stop();

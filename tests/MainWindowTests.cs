@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -160,6 +162,39 @@ namespace pelvovo.Tests
 				op.Call("timerEcho_Tick", null, EventArgs.Empty);
 				Assert.Same(op.Get<Icon>("icon_pbx_nok2"), Ui.Run(() => icon.Icon));
 			}
+		}
+
+		[Fact]
+		public void Start_PbxGoesAway_ProgramLivesAndTheEchoSaysRestart()
+		{
+			// The program in a process of its own too: the test host swallows an exception on a
+			// pool thread, the program's own runtime ends on it.
+			string sub = "optest-" + Guid.NewGuid().ToString("N");
+			Operator.Seed(this.pbx, sub, StubPbx.Password);
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pelvovo.calloperator.exe") + "\" /sub " + sub);
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			string output = "";
+			using (Process program = Process.Start(psi))
+			using (Operator op = new Operator(this.pbx))
+			{
+				program.OutputDataReceived += (s, e) => { lock (psi) output += e.Data + "\n"; };
+				program.BeginOutputReadLine();
+				op.WaitConnected();
+				Ui.WaitFor(() => { lock (psi) return output.Contains("5 users in list"); }, "the program connected");
+
+				this.pbx.Dispose();
+				Ui.WaitFor(() => op.Status.StartsWith("Error"), "the echo fails", 15000);
+				using (StubPbx back = new StubPbx(port: this.pbx.Port))
+				{
+					Ui.WaitFor(() => op.Status.EndsWith("Restart Application"), "the echo reports the failed poll", 15000);
+					Assert.True(Ui.Run(() => op.Form.Visible));
+					Assert.Contains("PollCb Caught Exception", output);
+					Assert.False(program.HasExited);
+				}
+				program.Kill();
+			}
+			Registry.CurrentUser.DeleteSubKeyTree("Software\\pelvovo\\client\\" + sub);
 		}
 
 		[Fact]

@@ -630,12 +630,11 @@ namespace pelvovo.IPbxWrapper
       }
       catch (Exception e) 
       { // this catch should never get anything..
-        // Echo reports this as fatal on its next call. The rethrow happens on a thread-pool thread
-        // with no caller to catch it.
+        // Echo reports this as fatal on its next call; nothing is rethrown on this thread-pool
+        // thread, where no caller could catch it.
         str_poll_exception = e.Message != null ? e.Message.ToString() : "Common PollResponse Exception";
         Console.WriteLine("PollCb Caught Exception:" + e.Message.ToString() + " :" + (e.InnerException != null ? e.InnerException.Message.ToString() : ""));
         WriteEventLog("PollCb Caught Exception:" + e.Message.ToString(), EventLogEntryType.Error);
-        throw e;
       }
     }
 
