@@ -1418,12 +1418,12 @@ namespace pelvovo.calloperator {
         /// </summary>
         private void listView1_SelectedIndexChanged(object sender, EventArgs e) {
             ListView lv = (ListView)sender;
-            lv_focus = lv;
             ListViewItem last = null;
 
             if(inuse_SelectedIndexChanged) {
                 return;
             }
+            lv_focus = lv;
             inuse_SelectedIndexChanged = true;
             if(lv.SelectedItems.Count > 1) {
                 ListViewItem tmp;
