@@ -298,6 +298,30 @@ namespace pelvovo.Tests
 		}
 
 		[Fact]
+		public void Blf_ListMode_NoListLiesOverTheCatchAll()
+		{
+			using (Operator op = new Operator(this.pbx))
+			{
+				op.WaitConnected();
+				// narrow columns, so that eight fit; the lists are handed out in hash order, so each
+				// count of groups puts the catch-all on another list
+				Ui.Run(() => op.Data.config_set_value("size_blf_columns", "40,40,40,40,40,40,40,40"));
+				for (int n = 1; n <= 7; n++)
+				{
+					Ui.Run(() => op.Data.config_set_value("blf_groups", string.Join(",", Enumerable.Range(1, n).Select(i => "g" + i))));
+					Apply(op, "blf_mode", "list");
+					ListView[] lists = Lists(op);
+					Assert.Equal(n + 1, lists.Length);
+					Ui.Run(() =>
+					{
+						ListView all = lists.Single(l => l.Columns[0].Text == "");
+						Assert.All(lists.Where(l => l != all), l => Assert.True(l.Right <= all.Left, l.Columns[0].Text + " lies over the catch-all"));
+					});
+				}
+			}
+		}
+
+		[Fact]
 		public void Blf_TooltipShowsNameAndNumber()
 		{
 			using (Operator op = new Operator(this.pbx))

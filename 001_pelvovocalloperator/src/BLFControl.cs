@@ -389,7 +389,8 @@ namespace pelvovo.calloperator {
         }
         /// <summary>
         /// cur is 1-based. Every column except the first shows its splitter, and the last column
-        /// (cur == total) is switched to Fill so it takes the remaining width.
+        /// (cur == total) is switched to Fill and docked last, so it takes the remaining width
+        /// instead of lying under the lists docked after it.
         /// </summary>
         private void ShowList(FlickerFreeListView lv, int total, int cur) {
             lv.Dock = DockStyle.Left;
@@ -401,6 +402,7 @@ namespace pelvovo.calloperator {
             }
             if (cur == total) {
                 lv.Dock = DockStyle.Fill;
+                lv.BringToFront();
             }
         }
         private void AddListToGroups(ListView lv, String group) {
