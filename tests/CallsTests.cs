@@ -206,24 +206,21 @@ namespace pelvovo.Tests
 		public void DragOverAUserOfAnotherGroupList_DropRedirectsToThem()
 		{
 			Ui.Run(() => this.op.Data.config_set_value("blf_groups", "sales,ops"));
-			Ui.Run(() => this.op.Data.config_set_value("blf_mode", "list"));
-			this.op.Call("FormApplyHandler");
+			MainWindowTests.Apply(this.op, "blf_mode", "list");
 			this.Ring("555");
 			WaitRows(this.Active, "ringing call", "555||Alert");
 			int handle = this.Handle(0);
-			BLFControl blf = this.op.Get<BLFControl>("blfControl1");
-			ListViewItem Item(string text) { return Ui.Run(() => Enumerable.Range(1, 8).Select(i => this.op.Get<ListView>("listView" + i, blf)).SelectMany(l => l.Items.Cast<ListViewItem>()).First(i => i.Text == text)); }
-			ListViewItem waiting = Item("101:waiting"), alice = Item("200:alice");
+			ListViewItem waiting = MainWindowTests.Item(this.op, "101:waiting"), alice = MainWindowTests.Item(this.op, "200:alice");
 
 			// Waiting is selected in "ops", then the call is dragged over Alice in "sales" and dropped
 			Ui.Run(() => waiting.Selected = true);
-			Ui.Run(() =>
+			DragEventArgs e = Ui.Run(() =>
 			{
 				System.Drawing.Point p = alice.ListView.PointToScreen(new System.Drawing.Point(alice.Bounds.X + 5, alice.Bounds.Y + 5));
-				DragEventArgs e = new DragEventArgs(new DataObject(handle), 0, p.X, p.Y, DragDropEffects.Copy, DragDropEffects.Copy);
-				foreach (string on in new[] { "OnDragOver", "OnDragDrop" })
-					typeof(Control).GetMethod(on, Any).Invoke(alice.ListView, new object[] { e });
+				return new DragEventArgs(new DataObject(handle), 0, p.X, p.Y, DragDropEffects.Copy, DragDropEffects.Copy);
 			});
+			MainWindowTests.On(alice.ListView, "OnDragOver", e);
+			MainWindowTests.On(alice.ListView, "OnDragDrop", e);
 			WaitRows(this.Active, "call handed on");
 			Ui.WaitFor(() => this.User("Alice").alert == 1, "Alice rings");
 		}

@@ -27,7 +27,7 @@ namespace pelvovo.Tests
 		}
 
 		/// <summary>Calls a (protected) On... method of a control, as its event would.</summary>
-		static void On(object c, string name, EventArgs e)
+		internal static void On(object c, string name, EventArgs e)
 		{
 			Ui.Run(() => c.GetType().GetMethod(name, Any, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e }));
 		}
@@ -56,7 +56,7 @@ namespace pelvovo.Tests
 		}
 
 		/// <summary>The BLF item with that text, or null.</summary>
-		static ListViewItem Item(Operator op, string text)
+		internal static ListViewItem Item(Operator op, string text)
 		{
 			return Ui.Run(() => Lists(op).SelectMany(l => l.Items.Cast<ListViewItem>()).FirstOrDefault(i => i.Text == text));
 		}
@@ -80,7 +80,7 @@ namespace pelvovo.Tests
 			return Ui.Run(() => lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text + " " + i.SubItems[2].Text).ToArray());
 		}
 
-		static void Apply(Operator op, string name, string value)
+		internal static void Apply(Operator op, string name, string value)
 		{
 			Ui.Run(() => op.Data.config_set_value(name, value));
 			op.Call("FormApplyHandler");
