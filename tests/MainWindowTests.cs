@@ -303,6 +303,14 @@ namespace pelvovo.Tests
 			using (Operator op = new Operator(this.pbx))
 			{
 				op.WaitConnected();
+				// with no stored widths, from icons mode: a list that filled the field must not keep that width
+				foreach (string groups in new[] { "g1", "g1,g2" })
+				{
+					Ui.Run(() => op.Data.config_set_value("blf_groups", groups));
+					Apply(op, "blf_mode", "list");
+					ListView[] shown = Lists(op);
+					Ui.Run(() => Assert.All(shown, l => Assert.True(l.Width > 0 && l.Parent.ClientRectangle.Contains(l.Bounds), l.Columns[0].Text + " " + l.Bounds)));
+				}
 				// narrow columns, so that eight fit; the lists are handed out in hash order, so each
 				// count of groups puts the catch-all on another list
 				Ui.Run(() => op.Data.config_set_value("size_blf_columns", "40,40,40,40,40,40,40,40"));

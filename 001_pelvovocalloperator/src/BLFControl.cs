@@ -393,10 +393,10 @@ namespace pelvovo.calloperator {
         /// instead of lying under the lists docked after it.
         /// </summary>
         private void ShowList(FlickerFreeListView lv, int total, int cur) {
+            lv.Show();
             lv.Dock = DockStyle.Left;
             lv.View = View.Details;
             lv.Scrollable = blf_scroll;
-            lv.Show();
             if (cur > 1) {
                 ((PrivSplitterControl)lv.Tag).Show();
             }
