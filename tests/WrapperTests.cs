@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Microsoft.Win32;
 using pelvovo.IPbxWrapper;
 using Xunit;
@@ -225,6 +228,22 @@ namespace pelvovo.Tests
 				Ui.WaitFor(() => s.Gui.Master != null, "master url");
 				Assert.Equal(this.pbx.Url, s.Gui.Master);
 			}
+
+			// Za's location does not know Za, Zb's diversions can't be read: Za is left out, Zb
+			// comes without diversions, and the search goes on to Zc
+			using (StubPbx far = new StubPbx())
+			using (StubPbx near = new StubPbx("user cn=Za e164=300 guid=g-za registered=1 loc=far\nlocation far " + far.Url +
+				"\nuser cn=Zb e164=301 guid=g-zb registered=1\nuser cn=Zc e164=302 guid=g-zc registered=1\n"))
+			using (Session s = new Session(near))
+			{
+				s.Connect();
+				for (int i = 0; i < 21; i++)
+					Assert.True(s.Do(d => d.diversion_add(d.diversion_make("cfu", "40" + i), "Zb")));
+				s.Do(d => d.pbx_async_find_users(8, "Z", null, null, 5));
+				Ui.WaitFor(() => s.Gui.Found.Count == 2, "search results");
+				Assert.Equal(new[] { "Zb", "Zc" }, s.Gui.Found.Select(f => ((IUser)f[1]).name));
+				Assert.Null(s.Gui.Found[0][2]);
+			}
 		}
 
 		[Fact]
@@ -289,6 +308,28 @@ namespace pelvovo.Tests
 				s.Connect();
 				Assert.True(s.Do(d => d.pbx_echo()) > 0);
 				Assert.Equal("Test Box", s.Do(d => d.GetBoxName()));
+				// no name where the url is not plain http or the start page has no TITLE line
+				s.Do(d => d.config_set_value("url", this.pbx.Url.Replace("http:", "https:")));
+				Assert.Null(s.Do(d => d.GetBoxName()));
+				using (HttpListener page = new HttpListener())
+				{
+					TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+					free.Start();
+					string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+					free.Stop();
+					page.Prefixes.Add(url);
+					page.Start();
+					page.BeginGetContext(ar =>
+					{
+						HttpListenerContext c = page.EndGetContext(ar);
+						byte[] html = Encoding.ASCII.GetBytes("<html><head><title>Box</title></head></html>");
+						c.Response.OutputStream.Write(html, 0, html.Length);
+						c.Response.Close();
+					}, null);
+					s.Do(d => d.config_set_value("url", url));
+					Assert.Null(s.Do(d => d.GetBoxName()));
+				}
+				s.Do(d => d.config_set_value("url", this.pbx.Url));
 				Assert.False(s.Do(d => d.pbx_license("Operators=1")));
 
 				s.Do(d => d.pbx_shutdown());

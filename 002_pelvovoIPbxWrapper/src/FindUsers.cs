@@ -149,8 +149,9 @@ namespace pelvovo.IPbxWrapper
               Console.WriteLine("Exception FindUsers::Find:" + e.Message.ToString());
             }
 
-            // Only the first result is used, because the request asked for exactly one user.
-            if (r2 != null && r2[0] != null)
+            // Only the first result is used, because the request asked for exactly one user; a
+            // server that does not know the user returns none, and the user is skipped.
+            if (r2 != null && r2.Length > 0 && r2[0] != null)
             {
               // if successfull we compare the result - this is important for e164 (only returned in result..)
               if (ui.cn.Equals(r2[0].cn) && ui.info != null)
@@ -178,8 +179,9 @@ namespace pelvovo.IPbxWrapper
     {
       try 
       {
-        // Fixed room for 20 entries; a 21st cd element throws IndexOutOfRange, which is logged and
-        // rethrown. Unused slots stay null, so callers must skip them.
+        // Fixed room for 20 entries; a 21st cd element throws IndexOutOfRange, which is logged,
+        // and null is returned as for a user without diversions. Unused slots stay null, so callers
+        // must skip them.
         Diversion[] divs = new Diversion[20];
         int n =0;
 
@@ -277,7 +279,7 @@ namespace pelvovo.IPbxWrapper
       catch (Exception e)
       { 
         if (proxy != null) proxy.WriteEventLog("admin_inspect: exception=" + e.Message.ToString(), EventLogEntryType.Error);
-        throw e;
+        return null;
       }
     }
 

@@ -762,7 +762,7 @@ namespace pelvovo.IPbxWrapper
 			if (box == null) return null;
 			Regex r = new Regex("(?<START>http://[^/]*)(?<PATH>[^/]*)");
 			Match m = r.Match(box);
-			if (m!=null)
+			if (m.Success)
 				url = m.Result("${START}");
 			if (url == null) return null;
 			string data = wrp.GetHttp(url);
@@ -771,7 +771,7 @@ namespace pelvovo.IPbxWrapper
 			// case-sensitive and does not cross lines.
 			Regex r2 = new Regex("(?<START>.*<TITLE>)(?<NAME>.*)(?<END></TITLE>)");
 			m = r2.Match(data);
-			if (m!=null)
+			if (m.Success)
 				name = m.Result("${NAME}");
 			return name;
 		}
