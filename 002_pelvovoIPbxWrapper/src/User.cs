@@ -510,6 +510,7 @@ namespace pelvovo.IPbxWrapper
 			} 
 			hash_calls.Clear();
 			list_calls.Clear();
+			this.Count = 0;
 		}
 
 		/// <summary>

@@ -609,14 +609,16 @@ namespace pelvovo.IPbxWrapper
  
       try
       {
-        // Clear resets these fields; that stops the chain of polls.
-        if (pbxPoll == null || session_handle == 0)
+        // Clear resets these fields; that stops the chain of polls. The proxy is read once, since
+        // Clear may run on the UI thread meanwhile.
+        pelvovo.IPbx.pbx.pbx poll = pbxPoll;
+        if (poll == null || session_handle == 0)
         {
           return;
         }
 
         #region EndPoll
-        AnyInfo any = pbxPoll.EndPoll(ar);
+        AnyInfo any = poll.EndPoll(ar);
 
         object[] obj = new object[1]{any};
         // Control.Invoke blocks this pool thread until the UI has handled the events, so the next
