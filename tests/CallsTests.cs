@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -433,6 +434,50 @@ namespace pelvovo.Tests
 			this.Click("toolBarButtonActiveTransfer");
 			WaitRows(this.Active, "the unselected call left", "556||Alert");
 			Assert.True(this.Enabled("toolBarButtonActiveClear"));
+		}
+
+		/// <summary>The list's own drawing of its rows, into a bitmap of its size.</summary>
+		static Bitmap Paint(ListView lv)
+		{
+			return Ui.Run(() =>
+			{
+				Bitmap b = new Bitmap(lv.Width, lv.Height);
+				using (Graphics g = Graphics.FromImage(b))
+					typeof(FlickerFreeListView).GetMethod("OnPaint", Any).Invoke(lv, new object[] { new PaintEventArgs(g, new Rectangle(Point.Empty, b.Size)) });
+				return b;
+			});
+		}
+
+		[Fact]
+		public void OwnerDraw_CellsFollowTheHorizontalScroll_RowsWithoutAnImageAreDrawn()
+		{
+			// the active calls' columns are wider than the pane: scrolled, "Alert" is drawn in the State column as the header shows it
+			this.Ring("555");
+			WaitRows(this.Active, "incoming call", "555||Alert");
+			ListView lv = this.Active;
+			Ui.Run(() => ((ScrollBar)typeof(ListView).GetField("h_scroll", Any).GetValue(lv)).Value = 40);
+			Rectangle name = Ui.Run(() => lv.Items[0].SubItems[1].Bounds), state = Ui.Run(() => lv.Items[0].SubItems[2].Bounds);
+			Bitmap shot = Paint(lv);
+			int text = Enumerable.Range(name.X, lv.Width - name.X).First(x => shot.GetPixel(x, state.Y + state.Height / 2).GetBrightness() < 0.5f);
+			Assert.InRange(text, state.X, state.X + 8);
+
+			// a list with images whose rows have none
+			Form f = Ui.Run(() =>
+			{
+				Form form = new Form();
+				FlickerFreeListView l = new FlickerFreeListView { View = View.Details, Dock = DockStyle.Fill, SmallImageList = new ImageList() };
+				l.SmallImageList.Images.Add(new Bitmap(16, 16));
+				l.Columns.Add("", 100);
+				foreach (string t in new[] { "a", "b" })
+					l.Items.Add(t).BackColor = Color.Red;
+				form.Controls.Add(l);
+				form.Show();
+				return form;
+			});
+			ListView drawn = Ui.Run(() => (ListView)f.Controls[0]);
+			Rectangle last = Ui.Run(() => drawn.Items[1].Bounds);
+			Assert.Equal(Color.Red.ToArgb(), Paint(drawn).GetPixel(last.Right - 2, last.Y + 1).ToArgb());
+			Ui.Run(() => f.Close());
 		}
 	}
 }

@@ -478,6 +478,24 @@ namespace pelvovo.Tests
 		}
 
 		[Fact]
+		public void Keys_FilterHandsEachKindToItsOwnHandler()
+		{
+			Message down = Message.Create(IntPtr.Zero, 0x100, (IntPtr)Keys.A, IntPtr.Zero);
+			Message alt = Message.Create(IntPtr.Zero, 0x106, (IntPtr)'b', (IntPtr)0x20000000);
+			MyMessageFilter f = new MyMessageFilter();
+			f.set_wm_keydown(m => true);
+			f.set_wm_syschar(m => true);
+			Assert.True(f.PreFilterMessage(ref down));
+			Assert.True(f.PreFilterMessage(ref alt));
+
+			// with a key-up handler alone, key-down and Alt+key pass on
+			MyMessageFilter up = new MyMessageFilter();
+			up.set_wm_keyup(m => true);
+			Assert.False(up.PreFilterMessage(ref down));
+			Assert.False(up.PreFilterMessage(ref alt));
+		}
+
+		[Fact]
 		public void Window_SplittersMove_ExitSavesAndTheNextStartRestores()
 		{
 			using (Operator op = new Operator(this.pbx))
@@ -510,11 +528,13 @@ namespace pelvovo.Tests
 				{
 					Form1 f = new Form1(new MyMessageFilter(), op.Sub, null);
 					f.Show();
-					object[] r = { f.Bounds, op.Get<TabControl>("tabControlMain", f).Width, op.Get<GroupBox>("groupBoxWE", f).Top, op.Get<ActiveCallsControl>("activeCallsControl1", f).listView1.Columns[0].Width };
+					object[] r = { f.Bounds, op.Get<TabControl>("tabControlMain", f).Width, op.Get<GroupBox>("groupBoxWE", f).Top, op.Get<ActiveCallsControl>("activeCallsControl1", f).listView1.Columns[0].Width, op.Get<PrivTextControl>("textBoxOutNumber", f) };
 					f.Close();
 					return r;
 				});
-				Assert.Equal(new object[] { new Rectangle(10, 20, 900, 640), width, y + 30, 77 }, shown);
+				Assert.Equal(new object[] { new Rectangle(10, 20, 900, 640), width, y + 30, 77 }, shown.Take(4));
+				// the closed window's number box no longer filters the application's keys
+				Assert.DoesNotContain(shown[4], Ui.Run(() => ((System.Collections.IList)typeof(Application).GetField("message_filters", Any).GetValue(null)).Cast<object>().ToArray()));
 			}
 		}
 

@@ -101,10 +101,11 @@ namespace pelvovo.calloperator
         private Rectangle[] GetColBounds()
         {
             // The array length is the column count, and each entry's X is the running sum of
-            // earlier widths; for widths 80 and 120 the bounds start at X 0 and 80. Y and Height
+            // earlier widths from the rows' left edge, which moves left as the view is scrolled;
+            // unscrolled, for widths 80 and 120 the bounds start at X 0 and 80. Y and Height
             // stay 0 until DrawSubItems fills them per row.
             Rectangle[] ret = new Rectangle[checked((uint)Columns.Count)];
-            int x = 0;
+            int x = Items.Count > 0 ? Items[0].Bounds.X : 0;
             for (int i = 0; i < Columns.Count; i++)
             {
                 ret[i].X = x;
@@ -115,7 +116,7 @@ namespace pelvovo.calloperator
         }
         private void DrawItem(ListViewItem item, PaintEventArgs pea)
         {
-            if (null != item.ImageList)
+            if (null != item.ImageList && item.ImageIndex >= 0)
                 item.ImageList.Draw(pea.Graphics, item.GetBounds(ItemBoundsPortion.Icon).Location, item.ImageIndex);
 
             SolidBrush backgroundbrush;
@@ -151,6 +152,8 @@ namespace pelvovo.calloperator
                 RectangleF layout = item.GetBounds(ItemBoundsPortion.Label);
                 pea.Graphics.DrawString(item.Text, item.Font, foregroundbrush, layout);
             }
+            backgroundbrush.Dispose();
+            foregroundbrush.Dispose();
         }
 
         private void DrawSubItems(ListViewItem item, PaintEventArgs pea, Rectangle[] colBounds)
@@ -191,7 +194,7 @@ namespace pelvovo.calloperator
 
                 if (j == 0)
                 {
-                    if (null != item.ImageList)
+                    if (null != item.ImageList && item.ImageIndex >= 0)
                         item.ImageList.Draw(pea.Graphics, item.GetBounds(ItemBoundsPortion.Icon).Location, item.ImageIndex);
 
                     // Column 0 text goes in the label bounds rather than the column bounds so it
@@ -215,10 +218,12 @@ namespace pelvovo.calloperator
                     // subitem.
                     if (j + 1 >= item.SubItems.Count)
                     {
-                        pea.Graphics.FillRectangle(new SolidBrush(SystemColors.Highlight), colBounds[j].X + colBounds[j].Width - 3, colBounds[j].Y, 3, colBounds[j].Height);
+                        pea.Graphics.FillRectangle(SystemBrushes.Highlight, colBounds[j].X + colBounds[j].Width - 3, colBounds[j].Y, 3, colBounds[j].Height);
                     }
                 }
             }
+            backgroundbrush.Dispose();
+            foregroundbrush.Dispose();
         }
 
         #endregion

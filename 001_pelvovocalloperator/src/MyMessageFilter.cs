@@ -125,7 +125,7 @@ namespace pelvovo.calloperator
             {
             if (m.Msg == 0x100)   //WM_KEYDOWN
                 {
-                if (this.focus_wm_keyup != null)
+                if (this.focus_wm_keydown != null)
                     {
                     return this.focus_wm_keydown(m);
                     }
@@ -141,7 +141,7 @@ namespace pelvovo.calloperator
             else
             if (m.Msg == 0x106)   //WM_SYSCHAR
                 {
-                if (this.focus_wm_keyup != null)
+                if (this.focus_wm_syschar != null)
                     {
                     return this.focus_wm_syschar(m);
                     }

@@ -28,11 +28,12 @@ namespace pelvovo.calloperator {
         }
 
         /*-----------------------------------------------------------------------------------*/
-        /// Clean up any resources being used (not currenty used).
+        /// Clean up any resources being used; the application-wide filter is removed.
         ///
         /*-----------------------------------------------------------------------------------*/
         protected override void Dispose(bool disposing) {
             if (disposing) {
+                Application.RemoveMessageFilter(this);
                 if (components != null) {
                     components.Dispose();
                 }
