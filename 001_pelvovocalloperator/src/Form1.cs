@@ -220,8 +220,10 @@ namespace pelvovo.calloperator
 			this.uncrypt();
 			this.config_eval();
 
-			// eval position of the waiting/active splitter initially
-			WESplitter_original_y_pos = groupBoxWE.Location.Y;
+			// eval position of the waiting/active splitter initially, not again after the config dialog
+			if (0 == WESplitter_original_y_pos) {
+				WESplitter_original_y_pos = groupBoxWE.Location.Y;
+			}
 
 			// emulate a splitter move to have the configured position
 			if (1 == init_runs && 0 != cfg_ns_offset) {
@@ -836,7 +838,9 @@ namespace pelvovo.calloperator
 					break;
 			}
 
-			if (false == this.AltIsPressed && false == this.ShiftIsPressed && false == this.ControlIsPressed) {
+			// Ctrl passes only with Up and Down, which then move the active-calls highlight.
+			if (false == this.AltIsPressed && false == this.ShiftIsPressed && (false == this.ControlIsPressed ||
+				Keys.Up == key_up || Keys.NumPad8 == key_up || Keys.Down == key_up || Keys.NumPad2 == key_up)) {
 				switch (key_up) { 
 					case Keys.Escape:
 						return this.VK_ESCAPE();
@@ -1189,6 +1193,7 @@ namespace pelvovo.calloperator
 				panel1.Text = ex.Message.ToString();
 			}
 			finally {
+				if (null != form_UserList) form_UserList.Dispose();
 			}
 		}
 
@@ -1231,6 +1236,7 @@ namespace pelvovo.calloperator
 				if (DialogResult.OK == dlg_result) {
 					SetTextBoxOutNumber(redial_list.e164);
 				}
+				redial_list.Dispose();
 			}
 			catch (Exception ex) {
 				panel1.Text = ex.Message.ToString();
@@ -1795,6 +1801,7 @@ namespace pelvovo.calloperator
 					this.filter.set_wm_keyup (new APPLICATION_WM(div_edit.wm_keyup));
 					DialogResult dlg_result = div_edit.ShowDialog();
 					this.filter.set_wm_keyup(null);
+					div_edit.Dispose();
 
 					// update button state
 					if (user.Equals((string) data.config_get_value_as("waiting_user", typeof(string)))) {
@@ -3439,6 +3446,7 @@ namespace pelvovo.calloperator
 				this.filter.set_wm_keyup(new APPLICATION_WM(c.wm_keyup));
 				DialogResult dlg_result = c.ShowDialog();
 				this.filter.set_wm_keyup(null);
+				c.Dispose();
 
 				if (DialogResult.OK == dlg_result) {
 					// The password is encrypted into "cred" before writing, and init then
@@ -3782,6 +3790,7 @@ namespace pelvovo.calloperator
 			this.filter.set_wm_keyup(new APPLICATION_WM(form_Options.wm_keyup));
 			form_Options.ShowDialog();
 			this.filter.set_wm_keyup(null);
+			form_Options.Dispose();
 		}
 		
 

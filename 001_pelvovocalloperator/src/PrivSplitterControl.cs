@@ -235,7 +235,7 @@ namespace pelvovo.calloperator {
 
             case (int)ESplitterState.V2: {
                 if (Parent.Bounds.Contains(Parent.PointToClient(Cursor.Position))) {
-                    Point p1 = PointToScreen(this.Location);
+                    Point p1 = Parent.PointToScreen(this.Location);
                     Point p2 = PointToScreen(this.Location);
                     p2.Y += (Height - Bounds.Y);
                     int v = Cursor.Position.X;
@@ -243,7 +243,7 @@ namespace pelvovo.calloperator {
                     // line.
                     p2.X = (p1.X = v);
 
-                    System.Drawing.Pen redPen = new System.Drawing.Pen(new SolidBrush(Color.Black), 3);
+                    System.Drawing.Pen redPen = new System.Drawing.Pen(Color.Black, 3);
 
                     // DrawReversibleLine inverts pixels, so drawing the previous line again erases
                     // it before the new one is drawn.
@@ -254,6 +254,7 @@ namespace pelvovo.calloperator {
                     ControlPaint.DrawReversibleLine(p1, p2, System.Drawing.Color.Black);
                     old_from = p1;
                     old_to = p2;
+                    redPen.Dispose();
 
                 }
             }
