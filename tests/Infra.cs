@@ -27,10 +27,7 @@ namespace pelvovo.Tests
 
 		public StubPbx(string extraLines = "", int port = 0)
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, port);
-			l.Start();
-			this.Port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
+			this.Port = FreePort(port);
 			this.Url = "http://127.0.0.1:" + this.Port + "/pbx";
 			this.dataFile = Path.GetTempFileName();
 			File.WriteAllText(this.dataFile,
@@ -54,6 +51,16 @@ namespace pelvovo.Tests
 			}
 			Assert.NotNull(line);
 			new Thread(() => { while (this.process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+		}
+
+		/// <summary>A loopback port that is free now (the given one, or any when 0).</summary>
+		public static int FreePort(int port = 0)
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, port);
+			l.Start();
+			port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
 		}
 
 		/// <summary>Plain GET on the stand-in's outside-world requests, e.g. "call?from=555&amp;to=Operator".</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Microsoft.Win32;
 using pelvovo.IPbxWrapper;
@@ -313,10 +312,7 @@ namespace pelvovo.Tests
 				Assert.Null(s.Do(d => d.GetBoxName()));
 				using (HttpListener page = new HttpListener())
 				{
-					TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-					free.Start();
-					string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-					free.Stop();
+					string url = "http://127.0.0.1:" + StubPbx.FreePort() + "/";
 					page.Prefixes.Add(url);
 					page.Start();
 					page.BeginGetContext(ar =>
