@@ -61,7 +61,7 @@ namespace pelvovo.IPbxWrapper
 			return System.Security.SecurityElement.Escape(s);
 		}
 
-		public IDictionary config { get { return (IDictionary)p_config; } }
+		public IDictionary config { get { return p_config; } }
 
 		public void config_read(string subkey)
 		{
@@ -457,8 +457,7 @@ namespace pelvovo.IPbxWrapper
 			try
 			{
 				throw_if_unavailable();
-				string body = wrp.Admin(xml);
-				return body;
+				return wrp.Admin(xml);
 			}
 			catch (Exception e)
 			{
@@ -473,8 +472,7 @@ namespace pelvovo.IPbxWrapper
 			try
 			{
 				throw_if_unavailable();
-				int bytes = wrp.Echo();
-				return bytes;
+				return wrp.Echo();
 			}
 			catch (Exception e)
 			{
@@ -516,7 +514,7 @@ namespace pelvovo.IPbxWrapper
 
 		void FindUserResultHandler(object context, pbx.UserInfo u, IDiversion[] divs)
 		{
-			form.FormAsyncFindUserResult(context,new User(u,(PbxWrapper)null),divs);
+			form.FormAsyncFindUserResult(context,new User(u,null),divs);
 		}
 
 		void UpdateInfoHandler(string type, object val)
@@ -843,7 +841,7 @@ namespace pelvovo.IPbxWrapper
 				peer!=null?peer.cn:"",
 				peer!=null?peer.dn:"",
 				c.active,
-				(c.state&15)<Call.state_text.Length ? Call.state_text[c.state&15] : "unknown call state", 
+				(c.state&(int)ICallState.iCS_CALLSTATE)<Call.state_text.Length ? Call.state_text[c.state&(int)ICallState.iCS_CALLSTATE] : "unknown call state", 
 				c.user,
 				c.state);
 			foreach (pbx.Info i in c.info)

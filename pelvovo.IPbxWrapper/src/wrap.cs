@@ -8,7 +8,6 @@ namespace pelvovo.IPbxWrapper
   using System.Threading;
   using System.Windows.Forms;
   using System.Diagnostics;
-  using System.Web.Services.Protocols;
 
   using pelvovo.IPbx; // pbx WEB-Service
   using pelvovo.IPbx.pbx;
@@ -879,7 +878,7 @@ namespace pelvovo.IPbxWrapper
     {
       // Both async methods pass the proxy url and the stored credentials to a worker that runs on
       // its own thread. Results return through AsyncFindUserResult and AsyncUpdateInfoResult.
-      FindUsers lu = new FindUsers(context, this, ((WebClientProtocol)pbxReq).Url, account, password, cn, h323, e164, count);
+      FindUsers lu = new FindUsers(context, this, pbxReq.Url, account, password, cn, h323, e164, count);
       Thread t = new Thread(new ThreadStart(lu.Find));
       t.Name = "Thread-FindUsers#" + (++i_find_users);
       t.Start();
@@ -890,7 +889,7 @@ namespace pelvovo.IPbxWrapper
       // Any other type is ignored silently.
       if (type == "_MASTER_")
       { // async update: find master
-        FindUsers lu = new FindUsers(0, this, ((WebClientProtocol)pbxReq).Url, account, password, "_MASTER_", null, null, 1);
+        FindUsers lu = new FindUsers(0, this, pbxReq.Url, account, password, "_MASTER_", null, null, 1);
         Thread t = new Thread(new ThreadStart(lu.FindMaster));
         t.Name = "Thread-FindMaster#";
         t.Start();
