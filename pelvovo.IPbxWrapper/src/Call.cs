@@ -45,9 +45,8 @@ namespace pelvovo.IPbxWrapper
 				this.ct_e164	= ct.e164;
 				this.ct_h323	= ct.h323;
 			}
-			// The conference id is taken only when the low state nibble is 1 and is never cleared
-			// later.
-			if (1 == (this.state & 15))
+			// The conference id is taken only in the SETUP state and is never cleared later.
+			if ((int)ICallState.SETUP == (this.state & (int)ICallState.iCS_CALLSTATE))
 			{
 				this.confId		= PbxWrapper.ConfId(c);
 			}
@@ -229,11 +228,11 @@ namespace pelvovo.IPbxWrapper
 		{
 			try
 			{
-				if ((state & 15) >= state_text.Length)
+				if ((state & (int)ICallState.iCS_CALLSTATE) >= state_text.Length)
 				{
 					return "unknown-call-state";
 				}
-				return state_text[state&15];
+				return state_text[state & (int)ICallState.iCS_CALLSTATE];
 			}
 			catch(Exception e)
 			{
@@ -305,11 +304,11 @@ namespace pelvovo.IPbxWrapper
 			}
 		}   
 		/// <summary>
-		/// True only when the low nibble is 5, which is the "Connect" entry.
+		/// True only in the CONNECT state.
 		/// </summary>
 		public bool			is_active()
 		{
-			if (5 == (this.state & 15))
+			if ((int)ICallState.CONNECT == (this.state & (int)ICallState.iCS_CALLSTATE))
 			{
 				return true;
 			}

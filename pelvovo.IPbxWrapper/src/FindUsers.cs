@@ -196,28 +196,22 @@ namespace pelvovo.IPbxWrapper
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(admin_respond);
 
-        XmlNodeList n1 = doc.ChildNodes; // #root
-
         // #root
-        foreach (XmlNode n1n in n1)
+        foreach (XmlNode show in doc.ChildNodes)
         {
-          if (n1n.NodeType == XmlNodeType.Element && n1n.Name.Equals("show"))
+          if (show.NodeType == XmlNodeType.Element && show.Name.Equals("show"))
           {
-            XmlNodeList n3 = n1n.ChildNodes; // user
-
-            foreach (XmlNode n3n in n3)
+            foreach (XmlNode user in show.ChildNodes)
             {
-              XmlNodeList n4 = n3n.ChildNodes; // cd
-
-              foreach (XmlNode n4n in n4)
+              foreach (XmlNode cd in user.ChildNodes)
               {
-                if (n4n.Name.Equals("cd"))
+                if (cd.Name.Equals("cd"))
                 {
                   Diversion div = new Diversion();
                   divs[n++] = div;
-                  div.xml = n4n.OuterXml;
+                  div.xml = cd.OuterXml;
 
-                  foreach (XmlAttribute attr in n4n.Attributes)
+                  foreach (XmlAttribute attr in cd.Attributes)
                   {
                     if (attr.Name.Equals("type"))
                     {
@@ -238,28 +232,27 @@ namespace pelvovo.IPbxWrapper
 
                     // Runs once for each attribute of the cd element, so the ep children are read
                     // again each time; this is harmless because the same values are written.
-                    foreach (XmlNode n5 in n4n.ChildNodes) // ep
+                    foreach (XmlNode ep in cd.ChildNodes)
                     {
-                      if (n5.Name.Equals("ep"))
+                      if (ep.Name.Equals("ep"))
                       {
-                        foreach (XmlAttribute attr2 in n5.Attributes)
+                        foreach (XmlAttribute epAttr in ep.Attributes)
                         {
-                          if (attr2.Name.Equals("e164"))
+                          if (epAttr.Name.Equals("e164"))
                           {
-                            div.dest_e164 = attr2.Value;
+                            div.dest_e164 = epAttr.Value;
                           }
-                          else if (attr2.Name.Equals("h323"))
+                          else if (epAttr.Name.Equals("h323"))
                           {
-                            div.dest_h323 = attr2.Value;
+                            div.dest_h323 = epAttr.Value;
                           }
                         }
 
                         // Any sibling after an ep turns a CFU into a CCFU. With ep, ep this gives
                         // CCFU; with a single ep it stays CFU.
-                        if (n5.NextSibling != null)
+                        if (ep.NextSibling != null)
                         { // test if we have secondary number - then it is a ccfu .. 
-                          IDiversionType z = div.type;
-                          if (z == IDiversionType.CFU)
+                          if (div.type == IDiversionType.CFU)
                           {
                             div.type = IDiversionType.CCFU;
                           }

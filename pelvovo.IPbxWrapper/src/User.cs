@@ -251,8 +251,8 @@ namespace pelvovo.IPbxWrapper
 		}
 
 		/// <summary>
-		/// Events for another user handle are dropped. Bit 128 of the state marks the outbound
-		/// direction and is passed on unchanged; CallList decides how to store it.
+		/// Events for another user handle are dropped. The iCF_INCOMING bit of the state marks an
+		/// incoming call and is passed on; CallList stores the call's direction from it.
 		/// </summary>
 		internal void CallHandler(CallInfo c, PbxWrapper parent)
 		{
@@ -262,7 +262,7 @@ namespace pelvovo.IPbxWrapper
 				return;
 			}
 			
-			bool outbound = (c.state & 128) > 0;
+			bool incoming = (c.state & (int)ICallState.iCF_INCOMING) > 0;
 			// An inactive event for an unknown call is only logged here; CallList still receives
 			// it and ignores it.
 			if (c.active == false
@@ -271,7 +271,7 @@ namespace pelvovo.IPbxWrapper
 				Console.WriteLine(name + ": CallInfo Unhandled!");
 			}
 
-			list_calls.CallHandler(c, outbound, parent);
+			list_calls.CallHandler(c, incoming, parent);
 		}
 
 		internal void set_user_handle(int handle)
@@ -514,13 +514,13 @@ namespace pelvovo.IPbxWrapper
 		}
 
 		/// <summary>
-		/// A low state nibble of 0 or an inactive event ends the call.
+		/// The IDLE state or an inactive event ends the call.
 		/// </summary>
-		internal void CallHandler(CallInfo c, bool outbound, PbxWrapper parent)
+		internal void CallHandler(CallInfo c, bool incoming, PbxWrapper parent)
 		{
 			Call	call = search_call(c.call);
 
-			if ((c.state & 15) == 0 ||
+			if ((c.state & (int)ICallState.iCS_CALLSTATE) == (int)ICallState.IDLE ||
 				 c.active == false )
 			{
 				remove_call(c.call, parent);
@@ -530,8 +530,7 @@ namespace pelvovo.IPbxWrapper
 			if (null == call)	// new call // call state added
 			{
 				Call n_call = new Call(c);
-				// outbound is stored as the inverse of the bit 128 test.
-				n_call.outbound = (outbound == true) ? false : true;
+				n_call.outbound = !incoming;
 				add_call(c.call, n_call, parent);
 			}
 			else	// existing call // call state changed
@@ -549,9 +548,9 @@ namespace pelvovo.IPbxWrapper
 		{
 			hash_calls.Add(call_handle, call);
 			list_calls.add_tail(call);
-			// Only calls whose low state nibble is 1 and that carry a conference id join the
-			// parent's conference list.
-			if (1 == (call.state & 15) &&
+			// Only calls in the SETUP state that carry a conference id join the parent's
+			// conference list.
+			if ((int)ICallState.SETUP == (call.state & (int)ICallState.iCS_CALLSTATE) &&
 				null != call.confId)
 			{
 				parent.list_confs.Add(call);
