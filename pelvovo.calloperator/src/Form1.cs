@@ -258,16 +258,14 @@ namespace pelvovo.calloperator
 				throw new Exception("User Initialize failed");
 			}
 
-			System.Text.StringBuilder stb = new StringBuilder((string)data.config_get_value_as("user", typeof(string)));
-			groupBoxActive.Text = ExtStr.Get("strActive") + "(" + stb.ToString() + ")";
+			groupBoxActive.Text = ExtStr.Get("strActive") + "(" + (string)data.config_get_value_as("user", typeof(string)) + ")";
 
 			m_WaitingUserHandle = data.pbx_UserInitialize((string)data.config_get_value_as("waiting_user", typeof(string)), false);
 			if (0 == m_WaitingUserHandle) {
 				panel1.Text = ExtStr.Get("strOkNoWaiting");
 				toolBarButtonInDiversion.Enabled = false;
 			} else {		
-				stb = new StringBuilder((string)data.config_get_value_as("waiting_user", typeof(string)));
-				groupBoxWaiting.Text = ExtStr.Get("strWaiting") + "(" + stb.ToString() + ")";
+				groupBoxWaiting.Text = ExtStr.Get("strWaiting") + "(" + (string)data.config_get_value_as("waiting_user", typeof(string)) + ")";
 				toolBarButtonInDiversion.Enabled = true;
 			}
 
@@ -304,12 +302,10 @@ namespace pelvovo.calloperator
 			Regex position = new Regex(@"(?<TAG_X>.*x=)(?<CONTENT_X>[^,]*)(?<TAG_Y>.*y=)(?<CONTENT_Y>[^,]*)(?<TAG_W>.*w=)(?<CONTENT_W>[^,]*)(?<TAG_H>.*h=)(?<CONTENT_H>[^,]*)");
 			Regex rgx_min = new Regex(@".*min.*");
 			Regex rgx_max = new Regex(@".*max.*");
-			Match mg;
 			Match match;
 
-			mg = position.Match(str);
-			if (null != mg && mg.Success) {
-				match = mg;
+			match = position.Match(str);
+			if (null != match && match.Success) {
 				bounds.X = System.Convert.ToInt32(match.Result("${CONTENT_X}"));
 				bounds.Y = System.Convert.ToInt32(match.Result("${CONTENT_Y}"));
 				bounds.Width = System.Convert.ToInt32(match.Result("${CONTENT_W}"));
@@ -321,16 +317,14 @@ namespace pelvovo.calloperator
 
 			// size_store writes "max" or an empty string, never "min". An empty string matches
 			// nothing here, so the form keeps its current bounds.
-			mg = rgx_min.Match(str);
-			if (null != mg && mg.Success) {
-				match = mg;
+			match = rgx_min.Match(str);
+			if (null != match && match.Success) {
 				form.WindowState = System.Windows.Forms.FormWindowState.Minimized;
 				return;
 			}
 
-			mg = rgx_max.Match(str);
-			if (null != mg && mg.Success) {
-				match = mg;
+			match = rgx_max.Match(str);
+			if (null != match && match.Success) {
 				form.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 			}
 		}
@@ -821,7 +815,7 @@ namespace pelvovo.calloperator
 		public bool wm_keyup (Message m) {
 			Keys key_up = ((Keys)m.WParam.ToInt32() & Keys.KeyCode);
 
-			switch ((Keys)m.WParam.ToInt32() & Keys.KeyCode) {
+			switch (key_up) {
 				case Keys.Control:
 				case Keys.ControlKey:
 					this.ControlIsPressed = false;
@@ -975,8 +969,8 @@ namespace pelvovo.calloperator
 				}
 
 				textBoxOutNumber.Focus();
-			} catch (Exception ex) {
-				ex = ex;
+			} catch (Exception) {
+				// ignored
 			}
 		}
 
@@ -994,7 +988,7 @@ namespace pelvovo.calloperator
 		
 		bool in_Hhotspot() {
 			return groupBoxWE.Bounds.Contains(
-				((System.Windows.Forms.GroupBox) (this.groupBoxWE)).Parent.PointToClient(System.Windows.Forms.Cursor.Position));
+				this.groupBoxWE.Parent.PointToClient(System.Windows.Forms.Cursor.Position));
 		}
 
 		public bool wm_mousemove (Message m) {
@@ -1129,12 +1123,8 @@ namespace pelvovo.calloperator
 				// sees it.
 				if (!this.CallToSearchResult(true)) {
 					textBoxOutNumber.Text = call_string;
-					string number_to_dial = null;
-					string number = this.search_get_search_string();
-					if (null != number) {
-						number_to_dial = number;
-					}
-					
+					string number_to_dial = this.search_get_search_string();
+
 					if (null != number_to_dial && 0 < number_to_dial.Length) {   
 						data.pbx_call(m_UserHandle, "", number_to_dial, "");
 					}
@@ -1975,8 +1965,8 @@ namespace pelvovo.calloperator
 				}
 				this.extHotKey.Hotkey_Register(this.cfg_syshotkey_tofront, ExtHotkey.KeyModifier.KEYMOD_CONTROL);
 
-			} catch (Exception ex) {
-				ex = ex;
+			} catch (Exception) {
+				// ignored
 			}
 		}
 
@@ -1985,8 +1975,8 @@ namespace pelvovo.calloperator
 				if (null != this.extHotKey) {
 					this.extHotKey.Hotkey_Deregister();
 				}
-			} catch (Exception ex) {
-				ex = ex;
+			} catch (Exception) {
+				// ignored
 			}
 		}
 
@@ -2264,7 +2254,7 @@ namespace pelvovo.calloperator
 			this.toolTipButtons.SetToolTip(this.Calls, resources.GetString("Calls.ToolTip"));
 			this.Calls.ToolTipText = resources.GetString("Calls.ToolTipText");
 			this.Calls.Visible = ((bool)(resources.GetObject("Calls.Visible")));
-			this.Calls.MouseEnter += new System.EventHandler(this.S);
+			this.Calls.MouseEnter += new System.EventHandler(this.Calls_MouseEnter);
 			// 
 			// groupBoxWE
 			// 
@@ -3161,13 +3151,13 @@ namespace pelvovo.calloperator
 			// No UI synchronization context: under Mono, HttpWebRequest would post its completion to
 			// the UI thread that waits for it (the box name in init)
 			WindowsFormsSynchronizationContext.AutoInstall = false;
-			MyMessageFilter mms = new MyMessageFilter();
+			MyMessageFilter filter = new MyMessageFilter();
 
 			// this has to be done before the initialization of any
 			// new control
-			Application.AddMessageFilter(mms);
+			Application.AddMessageFilter(filter);
 			
-			Form1 frm = new Form1(mms, sub, lic);
+			Form1 frm = new Form1(filter, sub, lic);
 
 			Application.Run(frm);
 			// Runs after the message loop has ended, so the Ctrl+digit hotkey is released on every
@@ -3234,7 +3224,7 @@ namespace pelvovo.calloperator
 		private void search_hilight(bool down) {
 			int add;
 			if (down) {
-				add = (int)1;
+				add = 1;
 			} else {
 				add = -1;
 			}
@@ -3463,7 +3453,7 @@ namespace pelvovo.calloperator
 			}
 		}
 
-		private void S(object sender, System.EventArgs e)
+		private void Calls_MouseEnter(object sender, System.EventArgs e)
 		{
 		}
 
@@ -3708,9 +3698,9 @@ namespace pelvovo.calloperator
 				data.config_write(this.sub);
 				data.pbx_shutdown();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				ex = ex;
+				// ignored
 			}
 		}
 
