@@ -175,8 +175,8 @@ namespace pelvovo.calloperator {
         /// can find it again.
         /// </summary>
         public void Add(IUser user) {
-            string item_tag = display_name(user);
-            if (item_tag == null || item_tag.Length <= 0) {
+            string item_text = display_name(user);
+            if (item_text == null || item_text.Length <= 0) {
                 return;
             }
             if(!this.conformsPattern(user)) {
@@ -191,7 +191,7 @@ namespace pelvovo.calloperator {
             if (lv == null) {
                 return;
             }
-            ListViewItem item = lv.Items.Add(item_tag);
+            ListViewItem item = lv.Items.Add(item_text);
             item.Tag = user.guid;
             user.application_context_set("item", item);
             LocalUpdate(user);
@@ -1337,8 +1337,8 @@ namespace pelvovo.calloperator {
         }
 
         /// <summary>
-        /// Arrow keys move between group columns only in list mode. 39 and 37 are the Right and
-        /// Left virtual-key codes; NumPad6 and NumPad4 do the same.
+        /// Arrow keys move between group columns only in list mode; NumPad6 and NumPad4 do the
+        /// same as Right and Left.
         /// </summary>
         private void FlickerKeyup(FlickerFreeListView flv, Message m) {
             ListView next = null;
@@ -1347,19 +1347,18 @@ namespace pelvovo.calloperator {
             if(!mode_list) {
                 return;
             }
-            IntPtr ip = m.WParam;
-            switch(ip.ToInt32()) {
-                case 39:
+            switch(m.WParam.ToInt32()) {
+                case (int)Keys.Right:
                 case (int)Keys.NumPad6:
                     LocateList(ref prev, flv, ref next);
                     MoveTab(flv, next);
                     break;
-                case 37:
+                case (int)Keys.Left:
                 case (int)Keys.NumPad4:
                     LocateList(ref prev, flv, ref next);
                     MoveTab(flv, prev);
                     break;
-                case 38:
+                case (int)Keys.Up:
                 case (int)Keys.NumPad5:
                     break;
             }
@@ -1383,14 +1382,14 @@ namespace pelvovo.calloperator {
         }
 
         /// <summary>
-        /// The dropped data is read as an int session id, and the target user is the selected item
+        /// The dropped data is read as an int call handle, and the target user is the selected item
         /// that DragOver picked under the cursor.
         /// </summary>
         private void listView1_DragDrop(object sender, DragEventArgs e) {
             Console.WriteLine("listView1_DragDrop");
-            int session_id = (int)e.Data.GetData(typeof(int));
+            int call_handle = (int)e.Data.GetData(typeof(int));
             if (CBBlfDragDrop != null) {
-                this.CBBlfDragDrop(session_id, this.GetFirstSelected()); ;
+                this.CBBlfDragDrop(call_handle, this.GetFirstSelected());
             }
         }
 
@@ -1551,14 +1550,14 @@ namespace pelvovo.calloperator {
         /// </summary>
         private void listView1_MouseMove(object sender, MouseEventArgs e) {
             ListView lv = (ListView)sender;
-            Point clientPoint = new Point(Control.MousePosition.X, Control.MousePosition.Y);
-            Point p = lv.PointToClient(clientPoint);
+            Point screenPoint = new Point(Control.MousePosition.X, Control.MousePosition.Y);
+            Point p = lv.PointToClient(screenPoint);
             IUser user = null;
             ListViewItem item = lv.GetItemAt(p.X, p.Y);
             if (item != null && item != last_tipped && item.Tag != null) {
                 user = data.get_user_by_guid((String)item.Tag);
                 if(user != null) {
-                    this.oldHandle = pelvovo_ext.tooltip(user.name+" #"+ user.e164, clientPoint.X, clientPoint.Y, (int)lv.Handle, this.oldHandle);
+                    this.oldHandle = pelvovo_ext.tooltip(user.name+" #"+ user.e164, screenPoint.X, screenPoint.Y, (int)lv.Handle, this.oldHandle);
                     last_tipped = item;
                 }
             }

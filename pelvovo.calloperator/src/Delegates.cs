@@ -25,7 +25,7 @@ namespace pelvovo.calloperator {
     /// </summary>
     public delegate void TCBBlfContext(string menu, string user);
     public delegate void TCBBlfDoubleClick();
-    public delegate void TCBBlfDragDrop(object data, string user_handle);
+    public delegate void TCBBlfDragDrop(object data, string guid);
     /// <summary>
     /// Passes the window message together with the list that received it.
     /// </summary>

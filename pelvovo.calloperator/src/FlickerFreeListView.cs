@@ -64,14 +64,13 @@ namespace pelvovo.calloperator
             //Forward released arrow and keypad keys (WM_KEYUP)
             if (m.Msg == 257)
             {
-                // 37 and 39 are the left and right arrow keys, 100 and 102 are keypad 4 and 6; no
-                // other key is forwarded.
+                // Only the left and right arrow keys and keypad 4 and 6 are forwarded.
                 switch (m.WParam.ToInt32())
                 {
-                    case 39:
-                    case 37:
-                    case 100:
-                    case 102:
+                    case (int)Keys.Right:
+                    case (int)Keys.Left:
+                    case (int)Keys.NumPad4:
+                    case (int)Keys.NumPad6:
                         if (this.CBFlickerKeyup != null)
                             this.CBFlickerKeyup(this, m);
                         break;
@@ -104,7 +103,7 @@ namespace pelvovo.calloperator
             // earlier widths from the rows' left edge, which moves left as the view is scrolled;
             // unscrolled, for widths 80 and 120 the bounds start at X 0 and 80. Y and Height
             // stay 0 until DrawSubItems fills them per row.
-            Rectangle[] ret = new Rectangle[checked((uint)Columns.Count)];
+            Rectangle[] ret = new Rectangle[Columns.Count];
             int x = Items.Count > 0 ? Items[0].Bounds.X : 0;
             for (int i = 0; i < Columns.Count; i++)
             {
@@ -185,7 +184,7 @@ namespace pelvovo.calloperator
             // extra subitems beyond the last column are not drawn.
             for (int j = 0; j < item.SubItems.Count && j < colBounds.Length; ++j)
             {
-                ListViewItem.ListViewSubItem temp = item.SubItems[j];
+                ListViewItem.ListViewSubItem subItem = item.SubItems[j];
                 // colBounds is shared by all rows in one paint, so Y and Height must be set again
                 // here before each use.
                 colBounds[j].Y = item.Bounds.Y;
@@ -199,10 +198,10 @@ namespace pelvovo.calloperator
 
                     // Column 0 text goes in the label bounds rather than the column bounds so it
                     // sits to the right of the icon.
-                    pea.Graphics.DrawString(temp.Text, temp.Font, foregroundbrush, item.GetBounds(ItemBoundsPortion.Label));
+                    pea.Graphics.DrawString(subItem.Text, subItem.Font, foregroundbrush, item.GetBounds(ItemBoundsPortion.Label));
                 }
                 else
-                    pea.Graphics.DrawString(temp.Text, temp.Font, foregroundbrush, colBounds[j]);
+                    pea.Graphics.DrawString(subItem.Text, subItem.Font, foregroundbrush, colBounds[j]);
 
                 if (HilightByBorder && item.Selected)
                 {

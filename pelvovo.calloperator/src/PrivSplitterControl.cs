@@ -84,17 +84,17 @@ namespace pelvovo.calloperator {
             for (int k = 0; k < Parent.Controls.Count; k++) {
                 Control c = Parent.Controls[k];
                 if (c.Visible == false) continue;
-                int y1 = c.Bounds.X + c.Width;
-                int y2 = c.Bounds.X;
+                int c_right = c.Bounds.X + c.Width;
+                int c_left = c.Bounds.X;
                 switch (Dock) {
                 case DockStyle.Left:
                 case DockStyle.Right: {
-                    // For a control at X=100 with width 150, y1 is 250, so it counts as left only
-                    // if this splitter's X is 250.
-                    if (y1 == this.Bounds.X) {
+                    // For a control at X=100 with width 150, c_right is 250, so it counts as left
+                    // only if this splitter's X is 250.
+                    if (c_right == this.Bounds.X) {
                         left = c;
                         continue;
-                    } else if (y2 == this.Bounds.X + this.Bounds.Width) {
+                    } else if (c_left == this.Bounds.X + this.Bounds.Width) {
                         right = c;
                         continue;
                     }
@@ -238,12 +238,9 @@ namespace pelvovo.calloperator {
                     Point p1 = Parent.PointToScreen(this.Location);
                     Point p2 = PointToScreen(this.Location);
                     p2.Y += (Height - Bounds.Y);
-                    int v = Cursor.Position.X;
                     // Both endpoints share the cursor's screen X, which gives a vertical guide
                     // line.
-                    p2.X = (p1.X = v);
-
-                    System.Drawing.Pen redPen = new System.Drawing.Pen(Color.Black, 3);
+                    p2.X = p1.X = Cursor.Position.X;
 
                     // DrawReversibleLine inverts pixels, so drawing the previous line again erases
                     // it before the new one is drawn.
@@ -254,7 +251,6 @@ namespace pelvovo.calloperator {
                     ControlPaint.DrawReversibleLine(p1, p2, System.Drawing.Color.Black);
                     old_from = p1;
                     old_to = p2;
-                    redPen.Dispose();
 
                 }
             }
