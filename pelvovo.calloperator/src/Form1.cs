@@ -161,15 +161,12 @@ namespace pelvovo.calloperator
 
 		protected override void WndProc(ref Message m) 
 		{ 
-			int iMsg = m.Msg; 
-		 
 			// 0x0112 is WM_SYSCOMMAND, and its WParam carries SC_MINIMIZE (0xf020) or SC_CLOSE
 			// (0xf060). The flags let Form1_Closing and Form1_Resize tell title-bar buttons apart
 			// from programmatic close or minimize.
-			if (iMsg == 0x0112)
+			if (m.Msg == 0x0112)
 			{ 
-				iMsg = (int)m.WParam; 
-				switch(iMsg) 
+				switch((int)m.WParam) 
 				{ 
 					case 0xf020:
 						sys_command_minimize_pressed = true; 
